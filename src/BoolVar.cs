@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// A component holding a single inspector-editable flag, with no behaviour.
+/// </summary>
+public class BoolVar : MonoBehaviour {
+
+    public bool Value;
+
+}

@@ -1,0 +1,7 @@
+namespace FullInspector {
+    /// <summary>
+    /// Base type for fi serialization, but with FullSerializer as the serializer.
+    /// </summary>
+    public abstract class BaseScriptableObject : BaseScriptableObject<FullSerializerSerializer> {
+    }
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+    [ActionCategory("ELTELIO")]
+    [Tooltip(" !!! work in OnEnter !!! ")]
+    public class GetMouseButtonDownNow : FsmStateAction
+    {
+        [RequiredField]
+		public MouseButton button;
+		public FsmEvent isDown;
+		public FsmEvent isUp;
+
+		[UIHint(UIHint.Variable)]
+		public FsmBool storeResult;   // down = true
+
+        public override void Reset()
+        {
+
+			button = MouseButton.Left;
+
+			isDown = null;
+			isUp = null;
+
+			storeResult = null;
+
+        }
+
+        /// <summary>
+        /// Polls every update until a press; storeResult is written each frame and holds false
+        /// until then.
+        /// </summary>
+        public override void OnUpdate()
+        {
+			bool down = InputMT.GetMouseButtonDown( (int)button );
+
+			storeResult.Value = down;
+
+			if ( down ) {
+
+				Fsm.Event( isDown );
+
+				Finish();
+
+			}
+        }
+    }
+}
