@@ -44,6 +44,8 @@ public static class Program
         var controller = piece.AddComponent<ControllerForLetterParts>();
         controller.lockDistance = 30;
         controller._maxsize = 20;
+        controller.LockSound = AudioClip.Create("lock", 4410, 1, 44100, false);
+        controller.GoBackSound = AudioClip.Create("goback", 4410, 1, 44100, false);
 
         var slot = new GameObject("SA");
         slot.transform.parent = letter.transform;
@@ -78,7 +80,8 @@ public static class Program
         Report(4, piece, slot, fsm, controller);
 
         bool snapped = slot == null && fsm.ActiveStateName == "Added" && !controller.enabled
-            && (piece.transform.position - new Vector3(200, 0, 0)).sqrMagnitude < 0.01f;
+            && (piece.transform.position - new Vector3(200, 0, 0)).sqrMagnitude < 0.01f
+            && camGo.GetComponent<AudioSource>().OneShots.Count == 1;
         Console.WriteLine(snapped ? "the piece snapped onto its slot after " + frames + " frames" : "the piece did not snap");
         return snapped ? 0 : 1;
     }

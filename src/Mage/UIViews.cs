@@ -18,7 +18,7 @@ public class OpenUIView : ButtonWidget
 			return;
 		}
 		Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
-		GlobalSingletonBehaviourStd<AppState>.Instance.UIViewMode = mode;
+		AppState.Instance.UIViewMode = mode;
 	}
 }
 
@@ -29,7 +29,7 @@ public class CloseUIView : ButtonWidget
 {
 	protected override void DoTouch()
 	{
-		var appState = GlobalSingletonBehaviourStd<AppState>.Instance;
+		var appState = AppState.Instance;
 		// Closing the parental gate view drops the gate's callback.
 		if ((appState.UIViewMode & MageAppUIViewMode.ParentalGateView) == MageAppUIViewMode.ParentalGateView)
 		{
@@ -48,7 +48,7 @@ public class CPUIViewClose : ButtonWidget
 	protected override void DoTouch()
 	{
 		Destroy(transform.root.gameObject);
-		GlobalSingletonBehaviourStd<AppState>.Instance.UIViewMode &= ~MageAppUIViewMode.CrossPromotionView;
+		AppState.Instance.UIViewMode &= ~MageAppUIViewMode.CrossPromotionView;
 		Messenger.Broadcast(AppState.EventTypes.cpAfterCloseUIView);
 	}
 }
