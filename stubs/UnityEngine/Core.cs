@@ -268,8 +268,8 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal readonly List<KeyValuePair<float, string>> invokes = new List<KeyValuePair<float, string>>();
+        internal List<Coroutine> coroutines = new List<Coroutine>();
+        internal List<KeyValuePair<float, string>> invokes = new List<KeyValuePair<float, string>>();
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

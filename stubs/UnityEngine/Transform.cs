@@ -256,7 +256,7 @@ namespace UnityEngine
                 cc.gameObject = copy;
                 cc.awoken = false;
                 if (cc is Behaviour b) b.started = false;
-                if (cc is MonoBehaviour mb) { typeof(MonoBehaviour).GetField("coroutines", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mb, new List<Coroutine>()); mb.invokes.Clear(); }
+                if (cc is MonoBehaviour mb) { mb.coroutines = new List<Coroutine>(); mb.invokes = new List<KeyValuePair<float, string>>(); }
                 copy.components.Add(cc);
                 map[c] = cc;
             }
