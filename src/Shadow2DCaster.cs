@@ -86,7 +86,7 @@ public partial class Shadow2DCaster : MonoBehaviour {
 
 			// Projects from the light: near is light-to-plane depth, and scale_time = near/(near -
 			// DistanceToPlane) enlarges shadows of objects closer to the light.
-			float near = -light_pos.z - z0;
+			float near = z0 - light_pos.z;
 			float far = near - DistanceToPlane;
 			scale_time = near / far;
 			// An object at or beyond the light gives no valid projection, so alpha_inv is marked

@@ -3,8 +3,8 @@ using UnityEngine;
 namespace HutongGames.PlayMaker.Actions
 {
     /// <summary>
-    /// Waits startDelay seconds after entering the state; the clip address is built but no sound is
-    /// loaded or played here.
+    /// Waits startDelay seconds after entering the state, then loads the clip at the built address
+    /// from Resources, plays it on the owner's AudioSource and finishes.
     /// </summary>
     [ActionCategory("ELTELIO")]
     [HutongGames.PlayMaker.Tooltip("Sends an event when a drag is detected.")]
@@ -35,18 +35,21 @@ namespace HutongGames.PlayMaker.Actions
             else
                 this.addr = this.baseAddr + this.stringName.Value;
             waite = true;
+            delay = 0f;
         }
 
         public override void OnUpdate()
         {
             if (waite)
             {
-                // The delay counter is never reset on enter, so a second entry of the state does
-                // not wait again.
                 delay += Time.deltaTime;
                 if (delay >= targetdelay)
                 {
                     waite = false;
+                    AudioSource AS = go.GetComponent<AudioSource>();
+                    AS.clip = Resources.Load<AudioClip>(addr);
+                    AS.Play();
+                    Finish();
                 }
             }
             
