@@ -10,8 +10,7 @@ namespace FullInspector
     {
         None,
         Info,
-        Warning,
-        Error
+        Warning
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]

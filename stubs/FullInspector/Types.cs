@@ -30,10 +30,9 @@ namespace FullInspector
     {
     }
 
-    /// <summary>A ScriptableObject asset that holds one shared value.</summary>
+    /// <summary>A ScriptableObject asset shared between objects.</summary>
     public class SharedInstance<T, TSerializer> : ScriptableObject where TSerializer : BaseSerializer
     {
-        public T Instance;
     }
 
     /// <summary>Per-object metadata the editors keep while drawing an object graph.</summary>

@@ -15,7 +15,6 @@ public class PlayMakerFSM : MonoBehaviour
     private Fsm fsm;
 
     public Fsm Fsm { get { if (fsm == null) fsm = new Fsm(this); return fsm; } }
-    public string FsmName { get { return Fsm.Name; } set { Fsm.Name = value; } }
     public string ActiveStateName { get { return Fsm.ActiveStateName; } }
 
     // Every event name sent to this FSM (SendEvent and Fsm.Event), with or without a transition.
@@ -31,8 +30,6 @@ public class PlayMakerFSM : MonoBehaviour
 
     private void Start() { if (!Fsm.Started) Fsm.Start(); }
     private void Update() { Fsm.Update(); }
-
-    internal static void ResetState() { }
 }
 
 namespace HutongGames.PlayMaker
@@ -58,8 +55,6 @@ namespace HutongGames.PlayMaker
         public string ActiveStateName { get { return ActiveState == null ? "" : ActiveState.Name; } }
         public FsmState StartState { get; private set; }
         public bool Started { get; private set; }
-        public IList<FsmState> States { get { return states.AsReadOnly(); } }
-        public IList<FsmTransition> GlobalTransitions { get { return globalTransitions.AsReadOnly(); } }
 
         // Host records: every event sent (by name) and every state entered, in order.
         public List<string> ReceivedEvents { get; } = new List<string>();
@@ -114,8 +109,6 @@ namespace HutongGames.PlayMaker
             Started = true;
             if (StartState != null) Drive(StartState);
         }
-
-        public void Start(string stateName) { SetStartState(stateName); Start(); }
 
         // ---- events ----
 
@@ -322,7 +315,6 @@ namespace HutongGames.PlayMaker
         public FsmTransition(string eventName, string toState) { EventName = eventName; ToState = toState; }
         public string EventName { get; private set; }
         public string ToState { get; private set; }
-        public FsmEvent FsmEvent { get { return FsmEvent.GetFsmEvent(EventName); } }
     }
 
     public class FsmEvent

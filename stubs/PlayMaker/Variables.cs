@@ -41,7 +41,6 @@ namespace HutongGames.PlayMaker
     {
         public int Value { get; set; }
         public FsmInt() { }
-        public FsmInt(string name) : base(name) { }
         public override VariableType VariableType { get { return VariableType.Int; } }
         public override object RawValue { get { return Value; } set { Value = Convert.ToInt32(value); } }
         public static implicit operator FsmInt(int value) { return new FsmInt { Value = value }; }
@@ -63,7 +62,6 @@ namespace HutongGames.PlayMaker
     {
         public string Value { get; set; } = "";
         public FsmString() { }
-        public FsmString(string name) : base(name) { }
         public override VariableType VariableType { get { return VariableType.String; } }
         public override object RawValue { get { return Value; } set { Value = value as string; } }
         public static implicit operator FsmString(string value) { return new FsmString { Value = value }; }
@@ -74,7 +72,6 @@ namespace HutongGames.PlayMaker
     {
         public Vector3 Value { get; set; }
         public FsmVector3() { }
-        public FsmVector3(string name) : base(name) { }
         public override VariableType VariableType { get { return VariableType.Vector3; } }
         public override object RawValue { get { return Value; } set { Value = value == null ? default(Vector3) : (Vector3)value; } }
         public static implicit operator FsmVector3(Vector3 value) { return new FsmVector3 { Value = value }; }
@@ -99,7 +96,6 @@ namespace HutongGames.PlayMaker
         public FsmMaterial(string name) : base(name) { }
         public override VariableType VariableType { get { return VariableType.Material; } }
         public override object RawValue { get { return Value; } set { Value = value as Material; } }
-        public static implicit operator FsmMaterial(Material value) { return new FsmMaterial { Value = value }; }
     }
 
     [Serializable]
@@ -110,7 +106,6 @@ namespace HutongGames.PlayMaker
         public FsmObject(string name) : base(name) { }
         public override VariableType VariableType { get { return VariableType.Object; } }
         public override object RawValue { get { return Value; } set { Value = value as UnityEngine.Object; } }
-        public static implicit operator FsmObject(UnityEngine.Object value) { return new FsmObject { Value = value }; }
     }
 
     // A reference to a variable of any type (or a literal value of a given type).
@@ -125,26 +120,23 @@ namespace HutongGames.PlayMaker
         public FsmVar(NamedVariable variable) { NamedVar = variable; if (variable != null) { Type = variable.VariableType; value = variable.RawValue; } }
         public FsmVar(VariableType type, object value) { Type = type; this.value = value; }
 
-        public string variableName { get { return NamedVar == null ? "" : NamedVar.Name; } }
         public bool IsNone { get { return NamedVar == null ? Type == VariableType.Unknown : NamedVar.IsNone; } }
 
         // Refreshes the held value from the bound variable.
         public void UpdateValue() { if (NamedVar != null) value = NamedVar.RawValue; }
         public object GetValue() { UpdateValue(); return value; }
-        public void SetValue(object v) { value = v; if (NamedVar != null) NamedVar.RawValue = v; }
 
         public override string ToString() { return value == null ? "null" : value.ToString(); }
     }
 
-    public enum UIHint { None, TextArea, Behaviour, Script, Method, Coroutine, Animation, Tag, Layer, Description, Variable, ScriptComponent, Comment, FsmName, FsmEvent }
+    public enum UIHint { Variable = 10 }
 
     public enum ActionCategory
     {
-        Animation, Audio, Camera, Debug, Effects, GameObject, GUI, Input, Level, Logic, Material,
-        Math, Physics, Physics2D, Renderer, ScriptControl, StateMachine, String, Time, Transform, Vector3
+        Logic = 9
     }
 
-    public enum MouseButton { Left = 0, Right = 1, Middle = 2, None = 3 }
+    public enum MouseButton { Left = 0 }
 
     [AttributeUsage(AttributeTargets.All)]
     public sealed class TooltipAttribute : Attribute

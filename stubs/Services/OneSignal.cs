@@ -13,7 +13,6 @@ public static class OneSignal
     public static string GoogleProjectNumber { get; private set; }
     /// <summary>Whether pushes are shown as alerts while the app is active.</summary>
     public static bool InAppAlert { get; private set; }
-    public static bool IsInitialized { get { return _handler != null; } }
 
     public static void Init(string appId, string googleProjectNumber, NotificationReceived handler)
     {

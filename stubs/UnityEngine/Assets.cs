@@ -83,11 +83,6 @@ namespace UnityEngine
             return new ResourceRequest(path, typeof(T));
         }
 
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return new ResourceRequest(path, typeof(Object));
-        }
-
         public static void UnloadAsset(Object assetToUnload)
         {
             if (ReferenceEquals(assetToUnload, null)) return;

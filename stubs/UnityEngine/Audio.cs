@@ -34,7 +34,6 @@ namespace UnityEngine
         private AudioClip _clip;
         private bool playing;
 
-        public float volume = 1f;
         public bool loop;
         /// <summary>Playback position in seconds.</summary>
         public float time;
@@ -132,15 +131,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return State(name); } }
 
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState s in states) if (s.enabled) return true;
-                return false;
-            }
-        }
-
         // A clip added under an existing name replaces it.
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -190,11 +180,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void Stop()
-        {
-            foreach (AnimationState s in states) { s.enabled = false; s.time = 0f; }
-        }
-
         // Playing states advance; a state that reaches its end stops and rewinds.
         internal override void EngineFrame(float dt)
         {
@@ -223,8 +208,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 
         // Listeners added or removed during the call take effect next time.
         public void Invoke()

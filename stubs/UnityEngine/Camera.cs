@@ -11,16 +11,12 @@ namespace UnityEngine
     {
         Skybox = 1,
         Color = 2,
-        SolidColor = 2,
-        Depth = 3,
         Nothing = 4
     }
 
     public enum CameraType
     {
-        Game = 1,
-        SceneView = 2,
-        Preview = 4
+        Game = 1
     }
 
     public static class SleepTimeout
@@ -95,9 +91,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return (int)MathF.Round(pixelRect.width); } }
-        public int pixelHeight { get { return (int)MathF.Round(pixelRect.height); } }
-
         // Width over height of the pixel rect, unless a value was set.
         public float aspect
         {
@@ -155,10 +148,6 @@ namespace UnityEngine
                 }
                 return result;
             }
-        }
-
-        internal static void ResetState()
-        {
         }
 
         public void SetReplacementShader(Shader shader, string replacementTag)

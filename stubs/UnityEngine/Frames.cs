@@ -41,8 +41,6 @@ namespace UnityEngine
             for (int i = 0; i < count; i++) Step(deltaTime);
         }
 
-        public static int FrameCount { get { return Time.frameCount; } }
-
         // Clears the scene (OnDisable/OnDestroy as on unload) and every stand-in's static state.
         public static void Reset()
         {
@@ -96,7 +94,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; private set; }
         public static float smoothDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)

@@ -56,13 +56,6 @@ namespace UnityEngine
         // Host: the device tilt.
         public static Vector3 acceleration { get; set; }
 
-        // Host: holds or releases a mouse button (0 left, 1 right, 2 middle) from the next frame on.
-        public static void SetMouseButton(int button, bool down)
-        {
-            if (button < 0 || button >= ButtonCount) throw new ArgumentOutOfRangeException(nameof(button));
-            hostButtons[button] = down;
-        }
-
         // Host: moves the pointer and holds or releases the left button.
         public static void SetMouse(Vector3 position, bool leftDown)
         {
@@ -104,16 +97,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button)
         {
             return button >= 0 && button < ButtonCount && !frameButtons[button] && prevButtons[button];
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return frameKeys.Contains(key);
-        }
-
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return frameKeys.Contains(key) && !prevKeys.Contains(key);
         }
 
         public static bool GetKeyUp(KeyCode key)

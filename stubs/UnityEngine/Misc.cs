@@ -13,11 +13,7 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
-        public static void LogWarning(object message) { Write("warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("warning: ", message); }
         public static void LogError(object message) { Errors.Add(Convert.ToString(message)); Write("error: ", message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { LogError(exception.ToString()); }
 
         private static void Write(string kind, object message)
@@ -33,7 +29,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isPlaying = true;
-        public static bool isEditor = false;
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static int targetFrameRate = -1;
 
@@ -63,16 +58,15 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { WindowsPlayer = 2, IPhonePlayer = 8, Android = 11 }
 
     [Flags]
     public enum HideFlags
     {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+        HideInHierarchy = 1, HideInInspector = 2, HideAndDontSave = 61
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324 }
+    public enum KeyCode { Escape = 27 }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }

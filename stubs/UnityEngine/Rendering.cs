@@ -51,20 +51,6 @@ namespace UnityEngine
             set { _vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
         }
 
-        public int vertexCount { get { return _vertices.Length; } }
-
-        // Local box of the vertices.
-        public Bounds bounds
-        {
-            get
-            {
-                if (_vertices.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
-                Bounds b = new Bounds(_vertices[0], Vector3.zero);
-                foreach (Vector3 v in _vertices) b.Encapsulate(v);
-                return b;
-            }
-        }
-
         protected internal override Object CloneObject()
         {
             Mesh m = (Mesh)base.CloneObject();
@@ -107,8 +93,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material _material;
-
-        public bool enabled = true;
 
         public Material sharedMaterial
         {
@@ -193,16 +177,6 @@ namespace UnityEngine
     // Render target of a camera; nothing is rendered into it.
     public class RenderTexture : Object
     {
-        public int width;
-        public int height;
-        public int depth;
-
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-            this.depth = depth;
-        }
     }
 
     /// <summary>Immediate-mode drawing; each Begin..End batch is recorded (LastBatch, Batches).</summary>
@@ -266,7 +240,6 @@ namespace UnityEngine
     {
         public string text;
 
-        public GUIContent() { text = ""; }
         public GUIContent(string text) { this.text = text; }
     }
 
@@ -275,8 +248,6 @@ namespace UnityEngine
     {
         public static readonly List<string> Labels = new List<string>();
         private static int labelFrame = -1;
-
-        public static void Label(string text) { Label(text, null); }
 
         public static void Label(string text, GUIStyle style)
         {
