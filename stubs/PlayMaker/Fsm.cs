@@ -261,7 +261,7 @@ namespace HutongGames.PlayMaker
                 {
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        bool serialized = f.IsPublic || Array.Exists(f.GetCustomAttributes(true), o => o.GetType().Name == "SerializeField");
+                        bool serialized = f.IsPublic || f.GetCustomAttribute<SerializeField>() != null;
                         bool variable = (typeof(NamedVariable).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract) || f.FieldType == typeof(FsmVar);
                         if (serialized && variable) list.Add(f);
                     }

@@ -129,7 +129,7 @@ namespace UnityEngine
 
         // ---- files under Resources/ ----
 
-        private static readonly string[] audioExt = { ".wav", ".ogg", ".mp3" };
+        private static readonly string[] audioExt = { ".wav" };
         private static readonly string[] dataExt = { ".asset", ".json" };
 
         private static Object LoadFile(string path, Type type)
@@ -139,16 +139,8 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(file);
             string ext = Path.GetExtension(file).ToLowerInvariant();
 
-            Type make = type;
-            if (make == typeof(Object))
-            {
-                // Untyped load: the file's kind decides.
-                if (Array.IndexOf(audioExt, ext) >= 0) make = typeof(AudioClip);
-                else if (ext == ".prefab") make = typeof(GameObject);
-                else if (ext == ".mat") make = typeof(Material);
-                else if (ext == ".mesh" || ext == ".obj" || ext == ".fbx") make = typeof(Mesh);
-                else if (ext == ".anim") make = typeof(AnimationClip);
-            }
+            // An untyped load (CreateObjectFromPrefab) takes a .prefab file as a prefab.
+            Type make = type == typeof(Object) && ext == ".prefab" ? typeof(GameObject) : type;
 
             Object asset;
             if (typeof(ScriptableObject).IsAssignableFrom(make))
