@@ -57,6 +57,9 @@ public class ButtonAnim : MonoBehaviour
         if (isBusy) return;
         if (ButtonWidget.countTouchInProcess > 0) return;
 
+        if (Curve == null) return;
+        if (Curve.length < 2) return;
+
         GlobalSingletonBehaviourStd<AppState>.Instance.lockWidgets = true;
 
         isBusy = true;
@@ -68,9 +71,6 @@ public class ButtonAnim : MonoBehaviour
         {
             _transform = Target.transform;
         }
-
-        if (Curve == null) return;
-        if (Curve.length < 2) return;
 
         _scale = _transform.localScale;
         _enable = true;
@@ -161,7 +161,6 @@ public class ButtonAnim : MonoBehaviour
 
     void Disable()
     {
-        Target = null;
         _enable = false;
         _scale = Vector3.one;
         _transform = null;

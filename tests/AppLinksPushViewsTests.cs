@@ -80,13 +80,33 @@ namespace Game.Tests
                 Tap(0);
                 Assert.Equal(new[] { "com.t.lite://" }, SysUtilsProxy.OpenedApps);
 
-                // Full edition, app not installed: the store opens only once the gate is passed.
+                // Full edition, app not installed: with no gate view to show, an error and nothing opens.
+                var state = AppState.Instance;
+                Tap(3);
+                Assert.Equal((MageAppUIViewMode.None, 1), (state.UIViewMode, Debug.Errors.Count));
+
+                // The gate view as the scene asset holds it: a right and a wrong answer button.
+                var gate = new GameObject(ParentalGateService.uriPrefab);
+                foreach (var (x, right) in new[] { (5.5f, true), (-5.5f, false) })
+                {
+                    var answer = new GameObject("answer");
+                    answer.transform.parent = gate.transform;
+                    answer.transform.position = new Vector3(x, 0, 0);
+                    answer.AddComponent<BoxCollider>();
+                    answer.AddComponent<ParentalGateAnswer>().isRight = right;
+                }
+                Resources.Register(ParentalGateService.uriPrefab, gate);
+
+                // A wrong answer closes the gate; the store opens only once it is passed.
+                Tap(3);
+                Assert.Equal(MageAppUIViewMode.ParentalGateView, state.UIViewMode);
+                Tap(-5.5f);
+                Assert.Equal((MageAppUIViewMode.None, null), (state.UIViewMode, GameObject.Find("parentalGateUIView_P(Clone)")));
                 Tap(3);
                 Assert.Empty(Application.OpenedUrls);
-                var state = AppState.Instance;
-                Assert.Equal(MageAppUIViewMode.ParentalGateView, state.UIViewMode);
-                state.parentalGateSvc.Passed();
+                Tap(5.5f);
                 Assert.Equal(new[] { Store("com.t.single") }, Application.OpenedUrls);
+                Assert.Equal((MageAppUIViewMode.None, null), (state.UIViewMode, GameObject.Find("parentalGateUIView_P(Clone)")));
 
                 // Locked widgets block the tap unless the button ignores the lock.
                 state.lockWidgets = true;

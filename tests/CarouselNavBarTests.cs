@@ -37,7 +37,7 @@ namespace Game.Tests
         static float fx;
         static void Finger(TouchPhase p, float x)
         {
-            Input.SetTouches(new Touch(0, p, new Vector2(x, 384), new Vector2(x - fx, 0)) { deltaTime = 1f / 60f });
+            Input.SetTouches(new Touch(0, p, new Vector2(x, 384), new Vector2(x - fx, 0)));
             fx = x;
             Frames.Step();
         }

@@ -237,18 +237,26 @@ namespace Game.Tests
             Scene();
             var b = Thing("B", 0);
             b.AddComponent<BoxCollider>();
-            var log = Watch(b.AddComponent<ButtonAnim>());
+            var anim = b.AddComponent<ButtonAnim>();
+            var log = Watch(anim);
+            var t = anim.Target = new GameObject("T");
 
             Mouse(0, true);
-            Assert.Equal(new Vector3(1.2f, 1.2f, 1f), b.transform.localScale);
+            Assert.Equal(new Vector3(1.2f, 1.2f, 1f), t.transform.localScale);
             Mouse(0, false);
             Assert.Equal("start", string.Join(",", log));
             Frames.Steps(11); // 0.2 s: the curve's dip to 0.85
-            Assert.InRange(b.transform.localScale.x, 0.84f, 0.9f);
+            Assert.InRange(t.transform.localScale.x, 0.84f, 0.9f);
             Assert.True(AppState.Instance.lockWidgets);
             Frames.Steps(20);
             Assert.Equal("start,finish", string.Join(",", log));
             Assert.False(AppState.Instance.lockWidgets);
+            Assert.Equal(Vector3.one, t.transform.localScale);
+
+            // The next tap animates the Target again, not the button.
+            Click(0);
+            Frames.Steps(11);
+            Assert.InRange(t.transform.localScale.x, 0.84f, 0.9f);
             Assert.Equal(Vector3.one, b.transform.localScale);
         }
 
@@ -286,7 +294,15 @@ namespace Game.Tests
             Assert.Empty(log);
             Assert.Empty(wlog);
 
+            // A curve of fewer than two keys plays nothing and locks nothing.
+            var anim = b.GetComponent<ButtonAnim>();
+            var curve = anim.Curve;
+            anim.Curve = new AnimationCurve(new Keyframe(0f, 1f));
+            Click(0);
+            Assert.False(AppState.Instance.lockWidgets);
+
             // Nothing else kept B from playing.
+            anim.Curve = curve;
             Click(0);
             Frames.Steps(30);
             Assert.Equal("start,finish", string.Join(",", log));

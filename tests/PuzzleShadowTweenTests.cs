@@ -1,3 +1,4 @@
+using System.Linq;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -347,6 +348,22 @@ namespace Game.Tests
             Frames.Steps(20, .25f);
             Assert.Equal((at, null), (go.transform.position, go.GetComponent<ELTELIO_MoveToScript>()));
             Assert.Equal(new[] { "S", "F", "F", "H" }, fsm.ReceivedEvents);
+
+            // Without stopOnExit, a move left early keeps going but sends no event, also after
+            // one that finished.
+            var loose = mv("Loose", new V(0, 0, 0), 0, false);
+            loose.time = .5f;
+            loose.stopOnExit = false;
+            fsm.AddTransition("Halted", "L", "Loose");
+            fsm.AddTransition("Loose", "F", "Halted");
+            fsm.AddTransition("Loose", "H", "Halted");
+            fsm.SendEvent("L");
+            Frames.Steps(4, .25f);
+            fsm.SendEvent("L");
+            fsm.SendEvent("H");
+            Frames.Steps(4, .25f);
+            Assert.Equal(("Halted", V.zero), (fsm.ActiveStateName, go.transform.position));
+            Assert.Equal(new[] { "H", "L", "F", "L", "H" }, fsm.ReceivedEvents.Skip(3));
         }
 
         [Fact]

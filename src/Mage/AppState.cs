@@ -68,12 +68,14 @@ public class ParentalGateService
 	/// </summary>
 	public void CreateUIView(Action<bool> callback)
 	{
-		_callback = callback;
 		var prefab = Resources.Load<GameObject>(uriPrefab);
-		if (prefab != null)
+		if (prefab == null)
 		{
-			_view = (GameObject)UnityEngine.Object.Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
+			Debug.LogError("ParentalGateService: no prefab '" + uriPrefab + "'");
+			return;
 		}
+		_callback = callback;
+		_view = (GameObject)UnityEngine.Object.Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
 		_appState.UIViewMode |= MageAppUIViewMode.ParentalGateView;
 	}
 

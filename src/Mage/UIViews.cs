@@ -29,14 +29,43 @@ public class CloseUIView : ButtonWidget
 {
 	protected override void DoTouch()
 	{
+		Close(gameObject);
+	}
+
+	/// <summary>
+	/// Closes the view that holds the object (the root of its hierarchy).
+	/// </summary>
+	public static void Close(GameObject obj)
+	{
 		var appState = AppState.Instance;
 		// Closing the parental gate view drops the gate's callback.
 		if ((appState.UIViewMode & MageAppUIViewMode.ParentalGateView) == MageAppUIViewMode.ParentalGateView)
 		{
 			appState.parentalGateSvc.Closed();
 		}
-		Destroy(transform.root.gameObject);
+		Destroy(obj.transform.root.gameObject);
 		appState.UIViewMode = MageAppUIViewMode.None;
+	}
+}
+
+/// <summary>
+/// Answer button of the parental gate view: the right one passes the gate, a wrong one closes it.
+/// </summary>
+public class ParentalGateAnswer : ButtonWidget
+{
+	// True on the right answer.
+	public bool isRight = false;
+
+	protected override void DoTouch()
+	{
+		if (isRight)
+		{
+			AppState.Instance.parentalGateSvc.Passed();
+		}
+		else
+		{
+			CloseUIView.Close(gameObject);
+		}
 	}
 }
 

@@ -81,7 +81,10 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             if (index < 0 || index >= touchList.Length) throw new ArgumentException("Index out of bounds.");
-            return touchList[index];
+            // The time since the touch last changed: the host's value, else this frame's time step.
+            Touch touch = touchList[index];
+            if (touch.deltaTime == 0f) touch.deltaTime = Time.deltaTime;
+            return touch;
         }
 
         public static bool GetMouseButton(int button)

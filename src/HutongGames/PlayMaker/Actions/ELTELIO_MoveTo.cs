@@ -167,6 +167,7 @@ namespace HutongGames.PlayMaker.Actions
 			
 			
 			time_now = 0.0f;
+			sendStop = true;
 			now = _go.transform.position;
 			
 			// Each entry adds another ELTELIO_MoveToScript; this action removes it only when
