@@ -729,7 +729,7 @@ public class AppSettings : FullInspector.BaseScriptableObject<FullInspector.Full
 
     public string GetFullVersionUri()
     {
-      var result = "market://details?id=" + GetBundleIdentifier(MageAppType.Full);
+      var result = "market://details?id=" + FullVersionAppId;
       return result;
     }
 
@@ -812,7 +812,7 @@ public class AppSettings : FullInspector.BaseScriptableObject<FullInspector.Full
     public MageAppType ActiveAppType
     {
       get { return _activeAppType; }
-      set { _activeAppType = value; }
+      set { _activeAppType = value; _fullVersionAppUrlScheme = string.Empty; }
     }
     public string ActiveAppTypeStr
     {
@@ -1328,14 +1328,11 @@ public class AppSettings : FullInspector.BaseScriptableObject<FullInspector.Full
     }
     set
     {
-      if (value == null)
+      if (_appDomains == null)
       {
-        if (_appDomains == null)
-        {
-          _appDomains = new Dictionary<RuntimePlatform, Dictionary<string, AppDomainSettings>>();
-        }
+        _appDomains = new Dictionary<RuntimePlatform, Dictionary<string, AppDomainSettings>>();
       }
-      else
+      if (value != null)
       {
         _appDomains.SafeSet(RuntimePlatform.Android, value);
       }

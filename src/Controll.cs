@@ -332,7 +332,9 @@ public class Controll : MonoBehaviour
             case State.move:
                 if (!InputMT.isTouch)
                     return;
-                if (_dirrection < 0)
+                // The offset's side decides the page, as it does past 1400 below; a spring-back
+                // has no direction of its own.
+                if (_fakeParent.transform.position.x < _realParent.transform.position.x)
                 {
                     // A touch during a page change commits the change early once past the 750
                     // midpoint, so the new drag starts from the new page.

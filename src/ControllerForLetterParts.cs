@@ -170,6 +170,8 @@ public class ControllerForLetterParts : MonoBehaviour
                 _state = singlestate.move;
                 break;
             case singlestate.goback:
+                // Regrabbing a returning piece blocks the others again, as a new drag does.
+                this.MoveEnable.Value = false;
                 _shadow = shadowstate.up;
 
                 // Detach before moving the drag parent to the new touch point so the returning

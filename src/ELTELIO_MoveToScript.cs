@@ -39,6 +39,9 @@ public class ELTELIO_MoveToScript : MonoBehaviour {
 		time_to = _time_to;
 		delay = _delay;
 		ignoreZ = _ignoreZ;
+		// With ignoreZ the object keeps its own depth along the way and at the end.
+		if (ignoreZ)
+			now.z = to.z = go.transform.position.z;
 
 		ELTELIO_MT = _ELTELIO_MT;
 		canEx = true;
@@ -80,7 +83,7 @@ public class ELTELIO_MoveToScript : MonoBehaviour {
 		
 		now.x = Mathf.Lerp(from.x, to.x, progress);
 		now.y = Mathf.Lerp(from.y, to.y, progress);
-		// With ignoreZ, now.z keeps its initial zero instead of following from or to.
+		// With ignoreZ, now.z keeps the object's depth set in init instead of following from or to.
 		if (!ignoreZ)
 			now.z = Mathf.Lerp(from.z, to.z, progress);
 		

@@ -143,7 +143,8 @@ public class LoadAudioAsync : MonoBehaviour
                     {
                         Debug.LogError("  Noo As");
                     }
-                    len = aud.length;
+                    // A missing clip counts as played at once, so the sequence still finishes.
+                    len = null != aud ? aud.length : 0f;
                     _endDelay = endDelay;
                     state = LoadState.plaing;
                 }
@@ -152,8 +153,8 @@ public class LoadAudioAsync : MonoBehaviour
                 if (AS == null)
                     Debug.LogError("NO AS");
                 // Playback counts as done 0.2 seconds before the clip end, since AudioSource.time
-                // may never report the exact length.
-                if (AS.time + 0.2f >= len)
+                // may never report the exact length; without an AudioSource, at once.
+                if (AS == null || AS.time + 0.2f >= len)
                 {
                     state = LoadState.enddelay;
                 }
@@ -165,7 +166,8 @@ public class LoadAudioAsync : MonoBehaviour
                     len = 0f;
                     // The clip is cleared but not unloaded; the request is unloaded on the next
                     // load, reset or stop.
-                    AS.clip = null;
+                    if (null != AS)
+                        AS.clip = null;
                     this.isFinishPlay = true;
                     state = LoadState.idle;
                 }

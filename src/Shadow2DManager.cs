@@ -110,7 +110,8 @@ public class Shadow2DManager: MonoBehaviourSingleton<Shadow2DManager> {
 		}
 		// Slices walk from the far clip forward; each plane's z becomes the far end of the next
 		// slice.
-		float plane_zmax = nearPlane, plane_zmin = farPlane;
+		// With no plane, plane_zmax stays at the far clip so the main camera draws the whole range.
+		float plane_zmax = farPlane, plane_zmin = farPlane;
 		for(int i_src = 0; i_src < plane_count; i_src++) {
 			var i_inv = plane_count - (i_src + 1);
 			var slice = PlaneSlices[i_src];
@@ -178,7 +179,8 @@ public class Shadow2DManager: MonoBehaviourSingleton<Shadow2DManager> {
 			plane_zmin = plane_zmax;
 		}
 		if(AsFilter) {
-			cam.clearFlags = CameraClearFlags.Nothing;
+			// The main camera clears the screen itself when no slice did.
+			cam.clearFlags = plane_count > 0 ? CameraClearFlags.Nothing : clear_flags;
 			// The main camera draws only what lies in front of the nearest plane.
 			cam.farClipPlane = plane_zmax - main_pos.z;
 		}

@@ -85,6 +85,11 @@ namespace Game.Tests
             missing.SetStartState("Run");
             Frames.Step();
             Assert.Contains("Cant load prefab !!!Prefabs/Nope", Debug.Errors);
+            // Missing and loaded async: logged, and the action still finishes.
+            var lost = Go(Act<CreateObjectFromPrefab>(a => { a.Async = true; a.baseAddr = "Prefabs/"; a.name = new FsmVar(VariableType.String, "Nope"); }));
+            Frames.Step();
+            Assert.Equal("Done", lost.ActiveStateName);
+            Assert.Contains("Cant async load prefab !!!Prefabs/Nope", Debug.Errors);
         }
 
         [Fact]
@@ -146,10 +151,10 @@ namespace Game.Tests
             o3.transform.position = new Vector3(0, 0, -1);
             t.transform.position = new Vector3(7, 8, 9);
             var pos = Go(
-                Act<SetPositionTo>(a => { a.gameObject = new FsmOwnerDefault(o1); a.x = 3f; }),
+                Act<SetPositionTo>(a => { a.gameObject = new FsmOwnerDefault(o1); a.target = new FsmOwnerDefault((GameObject)null); a.x = 3f; }),
                 Act<SetPositionTo>(a => { a.gameObject = new FsmOwnerDefault(o2); a.target = new FsmOwnerDefault(t); a.vector = new Vector3(1, 2, 3); a.y = 5f; }),
                 Act<SetPositionTo>(a => { a.gameObject = new FsmOwnerDefault(o3); a.target = new FsmOwnerDefault(t); a.z = 0f; a.everyFrame = true; }));
-            Near(new Vector3(3, 1, 1), o1.transform.position);   // own position, x set
+            Near(new Vector3(3, 1, 1), o1.transform.position);   // empty target: own position, x set
             Near(new Vector3(1, 5, 3), o2.transform.position);   // vector over target, y over vector
             Near(new Vector3(0, 0, -1), o3.transform.position);  // everyFrame: nothing on entry
             Frames.Step();
@@ -197,8 +202,7 @@ namespace Game.Tests
             var card = new GameObject("card");
             card.AddComponent<MeshRenderer>();
             card.AddComponent<MeshFilter>();
-            var other = new GameObject("12");
-            other.AddComponent<MeshRenderer>();
+            var other = new GameObject("12");   // no renderer: one is added
             var keep = new Mesh();
             other.AddComponent<MeshFilter>().sharedMesh = keep;
             FsmMaterial matOut = new FsmMaterial("m");
@@ -226,26 +230,35 @@ namespace Game.Tests
         public void InputActions_MouseDownThroughInputMT_ThenUIisTouchingBranches()
         {
             MainCamera();
+            new GameObject("input").AddComponent<InputMT>();
             var button = new GameObject("button");
             button.AddComponent<BoxCollider>();
             button.AddComponent<ButtonWidget>();
             var pressed = new FsmBool("pressed");
             var touching = new FsmBool("touching");
-            var fsm = Fsm(Act<GetMouseButtonDownNow>(a => { a.isDown = FsmEvent.GetFsmEvent("down"); a.storeResult = pressed; }));
+            var fsm = Fsm(Act<GetMouseButtonDownNow>(a => { a.isDown = FsmEvent.GetFsmEvent("down"); a.isUp = FsmEvent.GetFsmEvent("up"); a.storeResult = pressed; }));
             fsm.AddState("Check", Act<UIisTouching>(a => { a.result = touching; a.if_true = FsmEvent.GetFsmEvent("busy"); a.if_false = FsmEvent.GetFsmEvent("free"); }));
             fsm.AddState("Busy");
             fsm.AddState("Free");
             fsm.AddTransition("Run", "down", "Check");
+            fsm.AddTransition("Run", "up", "Done");
             fsm.AddTransition("Check", "busy", "Busy");
             fsm.AddTransition("Check", "free", "Free");
+            // "Poll" enters "Run" within the next frame, as a state that finishes on update does.
+            fsm.AddState("Wait", Act<SetBoolValueWithDelay>(a => { a.boolVariable = new FsmBool("w"); a.boolValue = true; a.delay = 0f; }));
+            fsm.AddTransition("Wait", "FINISHED", "Run");
+            fsm.AddGlobalTransition("Poll", "Wait");
 
-            fsm.SendEvent("Go");
-            Frames.Steps(3);
-            Assert.Equal("Run", fsm.ActiveStateName);
+            // Not pressed on entry: isUp at once.
+            Frames.Step();
+            fsm.SendEvent("Poll");
+            Frames.Step();
+            Assert.Equal("Done", fsm.ActiveStateName);
             Assert.False(pressed.Value);
 
             // A press on empty screen: no widget touched.
             Input.SetMouse(new Vector3(10, 10, 0), true);
+            fsm.SendEvent("Poll");
             Frames.Step();
             Assert.True(pressed.Value);
             Assert.Equal("Free", fsm.ActiveStateName);
@@ -253,8 +266,8 @@ namespace Game.Tests
 
             Input.SetMouse(new Vector3(10, 10, 0), false);
             Frames.Step();
-            fsm.SendEvent("Go");
             Input.SetMouse(new Vector3(512, 384, 0), true);   // on the button
+            fsm.SendEvent("Poll");
             Frames.Step();
             Assert.Equal("Busy", fsm.ActiveStateName);
             Assert.True(touching.Value);

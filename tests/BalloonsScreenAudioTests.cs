@@ -298,6 +298,13 @@ namespace Game.Tests
             Frames.Step(0.1f);
             Assert.True(la == null);
 
+            // A number with no clip: nothing plays, and the sequence still finishes.
+            var none = Loader(target.gameObject, 0f, 0f, true);
+            none.intName = 9;
+            none.Begin();
+            Frames.Steps(4, 0.1f);
+            Assert.True(none.isFinishPlay);
+
             Loader(null, 0f, 0f, true).Begin();
             Assert.Contains("no TO", Debug.Errors);
         }

@@ -174,6 +174,16 @@ namespace Game.Tests
                 Assert.Equal(1, c.Selected);
                 Assert.Equal(0f, X(root, 1), 2);
                 Assert.Equal(0, Count(target, "NewSelect"));
+
+                // Dragged 1000 left, then flicked right: it springs back, and a touch while still
+                // past 750 takes page 2.
+                Swipe(1000, 0, 8, release: false);
+                Finger(TouchPhase.Moved, 100);
+                Finger(TouchPhase.Ended, 100);
+                Input.SetTouches();
+                Frames.Step();
+                Finger(TouchPhase.Began, 100);
+                Assert.Equal(2, c.Selected);
             }
             finally { Lite(false); }
         }

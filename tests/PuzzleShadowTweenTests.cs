@@ -113,6 +113,11 @@ namespace Game.Tests
             Lift(0, 0);
             Assert.Equal((S.goback, false), (a._state, a.MoveEnable.Value));
             Assert.Equal(new[] { backClip }, audio.OneShots.ConvertAll(s => s.clip));
+            // Regrabbed while its shadow lowers near home: the other piece is blocked again.
+            for (int i = 0; i < 60 && !a.MoveEnable.Value; i++) Frames.Step();
+            a.SendMessage("OnMouseDownMT");
+            Assert.Equal((S.move, false), (a._state, a.MoveEnable.Value));
+            a.SendMessage("OnMouseUpMT");
             Frames.Steps(120);
             Assert.Equal((S.waite, true, 0f), (a._state, a.MoveEnable.Value, Shadow(a)));
             Assert.Equal(new V(-200, 0, 0), a.transform.position);
@@ -231,6 +236,11 @@ namespace Game.Tests
             Assert.Equal(new[] { 30f, 1000f, 20f, 30f }, new[] { s[0].nearClipPlane, s[0].farClipPlane, s[1].nearClipPlane, s[1].farClipPlane });
             Assert.Equal((CameraClearFlags.Skybox, CameraClearFlags.Nothing, CameraClearFlags.Nothing, 20f), (s[0].clearFlags, s[1].clearFlags, main.clearFlags, main.farClipPlane));
             Assert.Equal(-2.5f / 3, s[0].depth, 5);
+            // No plane in range: the main camera draws and clears the whole range itself.
+            near.gameObject.SetActive(false);
+            far.gameObject.SetActive(false);
+            Frames.Step();
+            Assert.Equal((CameraClearFlags.Skybox, 1000f), (main.clearFlags, main.farClipPlane));
             m.AsFilter = false;
             Frames.Step();
             Assert.Equal((CameraClearFlags.Skybox, 1000f, false, false), (main.clearFlags, main.farClipPlane, s[0].enabled, s[1].enabled));
@@ -334,13 +344,13 @@ namespace Game.Tests
             Assert.Equal(new V(1, .5f, 1.5f), go.transform.position);
             Frames.Steps(3, .25f);
             Assert.Equal(("Flat", new V(4, 2, 6)), (fsm.ActiveStateName, go.transform.position));
-            // By speed 2: 4 units of x and y take 2 s; with z, 8 units take 4 s.
+            // By speed 2: 4 units of x and y take 2 s, keeping the depth; with z, 16 units take 8 s.
             Frames.Steps(8, .25f);
             Assert.Equal("Flat", fsm.ActiveStateName);
             Frames.Step(.25f);
-            Assert.Equal(("Speed", new V(8, 2, 14)), (fsm.ActiveStateName, go.transform.position));
+            Assert.Equal(("Speed", new V(8, 2, 6)), (fsm.ActiveStateName, go.transform.position));
             Frames.Steps(9, .25f);
-            Assert.Equal(new V(8, 4, 18), go.transform.position);
+            Assert.Equal(new V(8, 3, 10), go.transform.position);
             // Leaving the state stops the move.
             fsm.SendEvent("H");
             Frames.Step();

@@ -149,6 +149,8 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
+            // An abstract component type is refused with an error, and nothing is added.
+            if (type.IsAbstract) { Debug.LogError("Cannot add component of abstract type " + type.Name); return null; }
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             Serialization.FillNulls(c);

@@ -90,7 +90,7 @@ namespace UnityEngine
         }
     }
 
-    public class Renderer : Component
+    public abstract class Renderer : Component
     {
         private Material _material;
 

@@ -68,7 +68,7 @@ namespace HutongGames.PlayMaker.Actions
 				// baseAddr needs its trailing slash.
 				go = (GameObject) Resources.Load (baseAddr.Value + name.GetValue().ToString());
 				if (!go) 		Debug.LogError("Cant load prefab !!!" +  baseAddr.Value + name.GetValue().ToString());
-				createGO (go);
+				else createGO (go);
 				// finishLoad is sent before Finish, on both the sync and async paths.
 				if(finishLoad != null)
 					Fsm.Event(finishLoad);
@@ -94,7 +94,9 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			if (rr.isDone)
 			{
-				createGO (rr.asset as GameObject);
+				// A missing prefab is logged and nothing is spawned; the action still finishes.
+				if (!(rr.asset as GameObject)) Debug.LogError("Cant async load prefab !!!" +  baseAddr.Value + name.GetValue().ToString());
+				else createGO (rr.asset as GameObject);
 				if(finishLoad != null)
 					Fsm.Event(finishLoad);
 				Finish();

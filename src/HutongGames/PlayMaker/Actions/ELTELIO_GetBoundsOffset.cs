@@ -49,7 +49,7 @@ namespace HutongGames.PlayMaker.Actions
 				return;
 			}
 			
-			_renderer = _go.GetComponent<Renderer>().GetComponent<Renderer>();
+			_renderer = _go.GetComponent<Renderer>();
 
 
 			if ( null == _renderer ) {

@@ -80,7 +80,7 @@ namespace HutongGames.PlayMaker.Actions
         {
 			_go = Fsm.GetOwnerDefaultTarget( Owner );
 
-			if ( null == _go ) { Debug.Log( "No go!" ); return; }
+			if ( null == _go ) { Debug.Log( "No go!" ); Finish(); return; }
 
 			if ( LoadMaterial.Value ) {
 
@@ -105,7 +105,7 @@ namespace HutongGames.PlayMaker.Actions
 					// applied.
 					if ( !MaterialResult.IsNone ) { MaterialResult.Value = _material; }
 
-					if ( _go.GetComponent<Renderer>() == null ) { _go.AddComponent<Renderer>(); }
+					if ( _go.GetComponent<Renderer>() == null ) { _go.AddComponent<MeshRenderer>(); }
 
 					_go.GetComponent<Renderer>().material = _material;
 

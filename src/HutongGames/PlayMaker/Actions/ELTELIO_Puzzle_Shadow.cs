@@ -84,7 +84,18 @@ namespace HutongGames.PlayMaker.Actions
 			SCaster = _thisObj.GetComponent<Shadow2DCaster>();
 
 			if (SCaster == null)
+			{
 				Debug.Log("Caster = 0");
+				Finish();
+				return;
+			}
+
+			if (ShadowPlane.Value == null)
+			{
+				Debug.Log("ShadowPlane = 0");
+				Finish();
+				return;
+			}
 
 			SPlane = ShadowPlane.Value.GetComponent<Shadow2DPlane>();
 

@@ -28,9 +28,9 @@ namespace HutongGames.PlayMaker.Actions
 
 			} else {    // normal
 
-				Fsm.Event( ifNotIpad );
-				
 				isIpad.Value = false;
+
+				Fsm.Event( ifNotIpad );
 
 			}
 

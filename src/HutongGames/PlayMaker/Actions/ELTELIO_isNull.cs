@@ -29,7 +29,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 
-			if (Var.IsNone) Finish() ;
+			if (Var.IsNone) { Finish() ; return; }
 
 			System.Object a = Var.GetValue();
 

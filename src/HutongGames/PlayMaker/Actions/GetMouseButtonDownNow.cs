@@ -27,10 +27,9 @@ namespace HutongGames.PlayMaker.Actions
         }
 
         /// <summary>
-        /// Polls every update until a press; storeResult is written each frame and holds false
-        /// until then.
+        /// Reads the button once on entry: isDown when pressed this frame, else isUp.
         /// </summary>
-        public override void OnUpdate()
+        public override void OnEnter()
         {
 			bool down = InputMT.GetMouseButtonDown( (int)button );
 
@@ -39,6 +38,12 @@ namespace HutongGames.PlayMaker.Actions
 			if ( down ) {
 
 				Fsm.Event( isDown );
+
+				Finish();
+
+			} else {
+
+				Fsm.Event( isUp );
 
 				Finish();
 

@@ -70,7 +70,7 @@ namespace HutongGames.PlayMaker.Actions
 			// (1,5,3).
 			var v = go.transform.position;   // this pos
 
-			if ( target != null ) {    // if have target, take target pos
+			if ( go_targ != null ) {    // if have target, take target pos
 
 				v = go_targ.transform.position;
 				
