@@ -1,5 +1,3 @@
-using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -81,20 +79,20 @@ public class NavBar : MonoBehaviour
 		}
 		this.SelectedItem = this.Selected + 1;
 		this.setLeftRightPos();
-		GameObject gameObject = this.Line.transform.GetChild(0).gameObject;
-		float x = this.Left.GetComponent<Renderer>().bounds.size.x * this.Left.transform.lossyScale.x;
-		float x2 = gameObject.GetComponent<Renderer>().bounds.size.x * gameObject.transform.lossyScale.x;
-		if (x < x2)
+		GameObject firstItem = this.Line.transform.GetChild(0).gameObject;
+		float leftWidth = this.Left.GetComponent<Renderer>().bounds.size.x * this.Left.transform.lossyScale.x;
+		float itemWidth = firstItem.GetComponent<Renderer>().bounds.size.x * firstItem.transform.lossyScale.x;
+		if (leftWidth < itemWidth)
 		{
 			// Widens the bounds when an item is wider than the Left marker, so half of the excess
 			// plus a fixed margin is added on each side.
-			this.iPhoneOffset = 15.5f + (x2 - x) / 2f;
+			this.iPhoneOffset = 15.5f + (itemWidth - leftWidth) / 2f;
 		}
 		this.LeftPosX = this.Left.transform.position.x - this.iPhoneOffset;
 		this.RightPosX = this.Right.transform.position.x + this.iPhoneOffset;
 		this.Distance = this.RightPosX - this.LeftPosX;
 		// inLine items plus one gap of margin; e.g. Distance 600 and inLine 5 gives Step 100.
-		this.Step = this.Distance / (float)(this.inLine + 1);
+		this.Step = this.Distance / (this.inLine + 1);
 		this.Dirrection = 0f;
 		this.setColliderSizeX();
 		this.tempV3 = this.BarPos;
@@ -124,10 +122,10 @@ public class NavBar : MonoBehaviour
 		{
 			if (this.isDrag)
 			{
-				Vector3 vector = this._camera.ScreenToWorldPoint(InputMT.mousePosition);
+				Vector3 pointer = this._camera.ScreenToWorldPoint(InputMT.mousePosition);
 				// Dragging too far above or below the bar ends the drag as if released, and the
 				// FSM is told.
-				if (vector.y > this.Line.transform.position.y + 100f || vector.y < this.Line.transform.position.y - 85f)
+				if (pointer.y > this.Line.transform.position.y + 100f || pointer.y < this.Line.transform.position.y - 85f)
 				{
 					this.DragOff();
 					base.transform.GetComponent<PlayMakerFSM>().SendEvent("DragOff");
@@ -135,19 +133,18 @@ public class NavBar : MonoBehaviour
 				}
 				else
 				{
-					float num = vector.x;
-					if (num < this.MouseX)
+					if (pointer.x < this.MouseX)
 					{
 						this.lastDirrection = -1f;
 					}
-					if (num > this.MouseX)
+					if (pointer.x > this.MouseX)
 					{
 						this.lastDirrection = 1f;
 					}
-					this.MouseX = num;
+					this.MouseX = pointer.x;
 					// Line x is held between LeftPosX+Step (first item at left slot) and the
 					// position where the last item sits at the right slot.
-					if (this.MouseX - this.draggOffset < this.LeftPosX + this.Step && this.MouseX - this.draggOffset > this.LeftPosX - (float)(this.NumAll - this.inLine - 1) * this.Step)
+					if (this.MouseX - this.draggOffset < this.LeftPosX + this.Step && this.MouseX - this.draggOffset > this.LeftPosX - (this.NumAll - this.inLine - 1) * this.Step)
 					{
 						this.tempV3.x = this.MouseX - this.draggOffset;
 						this.Line.transform.position = this.tempV3;
@@ -163,7 +160,7 @@ public class NavBar : MonoBehaviour
 					else
 					{
 						this.draggOffset = this.MouseX - this.tempV3.x;
-						this.tempV3.x = this.LeftPosX - (float)(this.NumAll - this.inLine - 1) * this.Step;
+						this.tempV3.x = this.LeftPosX - (this.NumAll - this.inLine - 1) * this.Step;
 						this.Line.transform.position = this.tempV3;
 					}
 				}
@@ -171,11 +168,11 @@ public class NavBar : MonoBehaviour
 			if (this.isMove && this.lastDirrection != 0f)
 			{
 				this.tempV3 = this.Line.transform.position;
-				if (this.lastDirrection < 0f && this.tempV3.x - 2f > this.LeftPosX + this.Step - (float)(this.NumAll - this.inLine) * this.Step)
+				if (this.lastDirrection < 0f && this.tempV3.x - 2f > this.LeftPosX + this.Step - (this.NumAll - this.inLine) * this.Step)
 				{
 					if (this.tempV3.x > this.moveTarget)
 					{
-						this.tempV3.x = this.LeftPosX - this.Step * (float)(this.NumAll - this.inLine);
+						this.tempV3.x = this.LeftPosX - this.Step * (this.NumAll - this.inLine);
 						// Speed grows with remaining distance, so long jumps ease in quickly.
 						this.Line.transform.position = Vector3.MoveTowards(this.Line.transform.position, this.tempV3, (this.MoveSpeed + 2f * (this.Line.transform.position.x - this.moveTarget)) * Time.deltaTime);
 					}
@@ -212,9 +209,9 @@ public class NavBar : MonoBehaviour
 						this.tempV3.x = this.LeftPosX + this.Step;
 						this.Line.transform.position = this.tempV3;
 					}
-					else if (this.moveTarget < this.LeftPosX + 1f - (float)(this.NumAll - this.inLine - 1) * this.Step)
+					else if (this.moveTarget < this.LeftPosX + 1f - (this.NumAll - this.inLine - 1) * this.Step)
 					{
-						this.tempV3.x = this.LeftPosX + 1f - (float)(this.NumAll - this.inLine - 1) * this.Step;
+						this.tempV3.x = this.LeftPosX + 1f - (this.NumAll - this.inLine - 1) * this.Step;
 						this.Line.transform.position = this.tempV3;
 					}
 					this.lastDirrection = 0f;
@@ -246,7 +243,7 @@ public class NavBar : MonoBehaviour
 		// Screen edges converted to world x, shifted by marker extent and this object's x; z is
 		// pulled 10 toward the camera so the markers draw in front.
 		this.LeftPosX = this._camera.ScreenToWorldPoint(new Vector2(0f, 0f)).x + this.Left.GetComponent<Renderer>().bounds.max.x * this.Left.transform.lossyScale.x + base.transform.position.x;
-		this.RightPosX = this._camera.ScreenToWorldPoint(new Vector2((float)Screen.width, 0f)).x + this.Right.GetComponent<Renderer>().bounds.max.x * this.Right.transform.lossyScale.x + base.transform.position.x;
+		this.RightPosX = this._camera.ScreenToWorldPoint(new Vector2(Screen.width, 0f)).x + this.Right.GetComponent<Renderer>().bounds.max.x * this.Right.transform.lossyScale.x + base.transform.position.x;
 		this.tempV3 = this.BarPos;
 		this.tempV3.x = this.LeftPosX;
 		this.tempV3.z = this.tempV3.z - 10f;
@@ -261,29 +258,29 @@ public class NavBar : MonoBehaviour
 		// number, whose assets load by that same number.
 		this.NumAll = this.ItemsInNavBar;
 		this.allItem = new Transform[this.NumAll];
-		GameObject gameObject = this.Line.transform.GetChild(0).gameObject;
-		Vector3 position = gameObject.transform.position;
-		Quaternion rotation = gameObject.transform.rotation;
-		this.allItem[0] = gameObject.transform;
+		GameObject firstItem = this.Line.transform.GetChild(0).gameObject;
+		Vector3 position = firstItem.transform.position;
+		Quaternion rotation = firstItem.transform.rotation;
+		this.allItem[0] = firstItem.transform;
 		for (int i = 2; i <= this.NumAll; i++)
 		{
-			GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(gameObject, position, rotation);
-			gameObject2.transform.parent = this.Line.transform;
-			gameObject2.name = string.Empty + i;
-			GameObject gameObject3 = gameObject2.transform.GetChild(0).gameObject;
+			GameObject item = (GameObject)UnityEngine.Object.Instantiate(firstItem, position, rotation);
+			item.transform.parent = this.Line.transform;
+			item.name = string.Empty + i;
+			GameObject itemArt = item.transform.GetChild(0).gameObject;
 			Material material = Resources.Load<Material>("_NavBar/Materials/" + i);
 			if (material == null)
 			{
 				Debug.LogError("No material for '_NavBar/Materials/" + i + "' ");
 			}
-			gameObject3.GetComponent<Renderer>().material = material;
+			itemArt.GetComponent<Renderer>().material = material;
 			Mesh mesh = Resources.Load<Mesh>("_NavBar/Meshes/" + i);
 			if (mesh == null)
 			{
 				Debug.LogError("No mesh for '_NavBar/Meshes/" + i + "' ");
 			}
-			gameObject3.GetComponent<MeshFilter>().mesh = mesh;
-			this.allItem[i - 1] = gameObject2.transform;
+			itemArt.GetComponent<MeshFilter>().mesh = mesh;
+			this.allItem[i - 1] = item.transform;
 		}
 		// F1 is the normal look taken from item 1; Fon2 is the highlighted look.
 		this.F1_mat = this.allItem[0].GetComponent<Renderer>().material;
@@ -306,12 +303,12 @@ public class NavBar : MonoBehaviour
 	/// </summary>
 	private void reposition()
 	{
-		int num = 0;
+		int i = 0;
 		this.tempV3 = this.BarPos;
 		this.tempV3.x = this.LeftPosX + this.Step;
-		for (num = 0; num < this.NumAll; num++)
+		for (i = 0; i < this.NumAll; i++)
 		{
-			this.allItem[num].position = this.tempV3;
+			this.allItem[i].position = this.tempV3;
 			this.tempV3.x = this.tempV3.x + this.Step;
 		}
 		if (this.Selected < this.CenterItm)
@@ -321,23 +318,23 @@ public class NavBar : MonoBehaviour
 		}
 		if (this.Selected >= this.CenterItm && this.Selected < this.NumAll - (this.inLine - this.CenterItm))
 		{
-			this.tempV3.x = this.LeftPosX + (float)(this.CenterItm - this.Selected) * this.Step;
+			this.tempV3.x = this.LeftPosX + (this.CenterItm - this.Selected) * this.Step;
 			this.Line.transform.position = this.tempV3;
 		}
 		else if (this.Selected >= this.NumAll - (this.inLine - this.CenterItm))
 		{
-			this.tempV3.x = this.LeftPosX - this.Step * (float)(this.NumAll - this.inLine - 1);
+			this.tempV3.x = this.LeftPosX - this.Step * (this.NumAll - this.inLine - 1);
 			this.Line.transform.position = this.tempV3;
 		}
-		for (num = 0; num < this.NumAll; num++)
+		for (i = 0; i < this.NumAll; i++)
 		{
-			if (this.allItem[num].position.x > this.RightPosX || this.allItem[num].position.x < this.LeftPosX)
+			if (this.allItem[i].position.x > this.RightPosX || this.allItem[i].position.x < this.LeftPosX)
 			{
-				this.allItem[num].gameObject.SetActive(false);
+				this.allItem[i].gameObject.SetActive(false);
 			}
 			else
 			{
-				this.allItem[num].gameObject.SetActive(true);
+				this.allItem[i].gameObject.SetActive(true);
 			}
 		}
 	}
@@ -349,8 +346,8 @@ public class NavBar : MonoBehaviour
 			return;
 		}
 		// Names that are not integers are ignored without sending the click event.
-		int num = -111;
-		if (int.TryParse(name, out num))
+		int item = -111;
+		if (int.TryParse(name, out item))
 		{
 			base.transform.GetComponent<PlayMakerFSM>().SendEvent("click");
 		}
@@ -358,15 +355,15 @@ public class NavBar : MonoBehaviour
 		{
 			return;
 		}
-		if (num > 0 && num <= this.NumAll)
+		if (item > 0 && item <= this.NumAll)
 		{
-			num--;
+			item--;
 			// Exact float compare; a tiny difference still picks a direction.
-			if (this.allItem[num].position.x == this.LeftPosX + this.Step * (float)this.CenterItm)
+			if (this.allItem[item].position.x == this.LeftPosX + this.Step * this.CenterItm)
 			{
 				this.lastDirrection = 0f;
 			}
-			else if (this.allItem[num].position.x < this.LeftPosX + this.Step * (float)this.CenterItm)
+			else if (this.allItem[item].position.x < this.LeftPosX + this.Step * this.CenterItm)
 			{
 				this.lastDirrection = 1f;
 			}
@@ -378,26 +375,26 @@ public class NavBar : MonoBehaviour
 			{
 				this.Dirrection = this.lastDirrection;
 			}
-			if (num < this.CenterItm || num > num - this.CenterItm)
+			if (item < this.CenterItm || item > item - this.CenterItm)
 			{
-				if (num < this.Selected)
+				if (item < this.Selected)
 				{
 					this.Dirrection = 1f;
 				}
-				if (num > this.Selected)
+				if (item > this.Selected)
 				{
 					this.Dirrection = -1f;
 				}
 			}
-			// Line x that puts item num in the centre slot; e.g. LeftPosX 0, Step 100, CenterItm
-			// 2, num 5 gives -300.
-			this.moveTarget = this.LeftPosX + this.Step * (float)this.CenterItm - (float)num * this.Step;
+			// Line x that puts this item in the centre slot; e.g. LeftPosX 0, Step 100, CenterItm
+			// 2, item 5 gives -300.
+			this.moveTarget = this.LeftPosX + this.Step * this.CenterItm - item * this.Step;
 			this.isMove = true;
 			this.isHide = true;
 			this.isDrag = false;
 			this.allItem[this.Selected].GetComponent<Renderer>().material = this.F1_mat;
 			this.allItem[this.Selected].GetComponent<MeshFilter>().mesh = this.F1_mesh;
-			this.Selected = num;
+			this.Selected = item;
 			this.SelectedItem = this.Selected + 1;
 			this.allItem[this.Selected].GetComponent<Renderer>().material = this.F2_mat;
 			this.allItem[this.Selected].GetComponent<MeshFilter>().mesh = this.F2_mesh;
@@ -416,11 +413,11 @@ public class NavBar : MonoBehaviour
 		if (Num > 0 && Num <= this.NumAll)
 		{
 			Num--;
-			if (this.allItem[Num].position.x == this.LeftPosX + this.Step * (float)this.CenterItm)
+			if (this.allItem[Num].position.x == this.LeftPosX + this.Step * this.CenterItm)
 			{
 				this.lastDirrection = 0f;
 			}
-			else if (this.allItem[Num].position.x < this.LeftPosX + this.Step * (float)this.CenterItm)
+			else if (this.allItem[Num].position.x < this.LeftPosX + this.Step * this.CenterItm)
 			{
 				this.lastDirrection = 1f;
 			}
@@ -443,7 +440,7 @@ public class NavBar : MonoBehaviour
 					this.Dirrection = -1f;
 				}
 			}
-			this.moveTarget = this.LeftPosX + this.Step * (float)this.CenterItm - (float)Num * this.Step;
+			this.moveTarget = this.LeftPosX + this.Step * this.CenterItm - Num * this.Step;
 			this.allItem[this.Selected].GetComponent<Renderer>().material = this.F1_mat;
 			this.allItem[this.Selected].GetComponent<MeshFilter>().mesh = this.F1_mesh;
 			this.isMove = true;
@@ -490,7 +487,7 @@ public class NavBar : MonoBehaviour
 		}
 		if (this.lastDirrection > 0f)
 		{
-			this.moveTarget = this.LeftPosX + this.Step - (float)((int)((this.LeftPosX + this.Step - this.Line.transform.position.x) / this.Step)) * this.Step;
+			this.moveTarget = this.LeftPosX + this.Step - (int)((this.LeftPosX + this.Step - this.Line.transform.position.x) / this.Step) * this.Step;
 		}
 	}
 
@@ -516,7 +513,7 @@ public class NavBar : MonoBehaviour
 	{
 		Vector3 size = base.gameObject.GetComponent<BoxCollider>().size;
 		// Touch area covers exactly the visible slots.
-		size.x = (float)this.inLine * this.Step;
+		size.x = this.inLine * this.Step;
 		base.gameObject.GetComponent<BoxCollider>().size = size;
 	}
 
@@ -535,11 +532,11 @@ public class NavBar : MonoBehaviour
 			this.allItem[this.Selected].GetComponent<Renderer>().material = this.F2_mat;
 			this.allItem[this.Selected].GetComponent<MeshFilter>().mesh = this.F2_mesh;
 		}
-		if (this.allItem[this.Selected].position.x == this.LeftPosX + this.Step * (float)this.CenterItm)
+		if (this.allItem[this.Selected].position.x == this.LeftPosX + this.Step * this.CenterItm)
 		{
 			this.lastDirrection = 0f;
 		}
-		else if (this.allItem[this.Selected].position.x < this.LeftPosX + this.Step * (float)this.CenterItm)
+		else if (this.allItem[this.Selected].position.x < this.LeftPosX + this.Step * this.CenterItm)
 		{
 			this.lastDirrection = 1f;
 		}
@@ -548,7 +545,7 @@ public class NavBar : MonoBehaviour
 			this.lastDirrection = -1f;
 		}
 		this.Dirrection = 1f;
-		this.moveTarget = this.LeftPosX + this.Step * (float)this.CenterItm - (float)this.Selected * this.Step;
+		this.moveTarget = this.LeftPosX + this.Step * this.CenterItm - this.Selected * this.Step;
 		this.isMove = true;
 		this.isHide = true;
 		this.isDrag = false;
@@ -569,11 +566,11 @@ public class NavBar : MonoBehaviour
 			this.allItem[this.Selected].GetComponent<Renderer>().material = this.F2_mat;
 			this.allItem[this.Selected].GetComponent<MeshFilter>().mesh = this.F2_mesh;
 		}
-		if (this.allItem[this.Selected].position.x == this.LeftPosX + this.Step * (float)this.CenterItm)
+		if (this.allItem[this.Selected].position.x == this.LeftPosX + this.Step * this.CenterItm)
 		{
 			this.lastDirrection = 0f;
 		}
-		else if (this.allItem[this.Selected].position.x < this.LeftPosX + this.Step * (float)this.CenterItm)
+		else if (this.allItem[this.Selected].position.x < this.LeftPosX + this.Step * this.CenterItm)
 		{
 			this.lastDirrection = 1f;
 		}
@@ -582,7 +579,7 @@ public class NavBar : MonoBehaviour
 			this.lastDirrection = -1f;
 		}
 		this.Dirrection = -1f;
-		this.moveTarget = this.LeftPosX + this.Step * (float)this.CenterItm - (float)this.Selected * this.Step;
+		this.moveTarget = this.LeftPosX + this.Step * this.CenterItm - this.Selected * this.Step;
 		this.isMove = true;
 		this.isHide = true;
 		this.isDrag = false;

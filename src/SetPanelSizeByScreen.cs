@@ -8,20 +8,20 @@ public class SetPanelSizeByScreen : MonoBehaviour
 	private void Start()
 	{
 		// A dpi of zero gives infinity, which counts as wide.
-		float num = (float)Screen.width / Screen.dpi;
-		if (num <= this.MinWidth)
+		float widthInches = Screen.width / Screen.dpi;
+		if (widthInches <= this.MinWidth)
 		{
 			base.transform.localScale = new Vector3(this.MaxScale, this.MaxScale, 1f);
 		}
-		else if (num >= this.MaxWidth)
+		else if (widthInches >= this.MaxWidth)
 		{
 			base.transform.localScale = new Vector3(this.MinScale, this.MinScale, 1f);
 		}
 		else
 		{
 			// Linear between the limits; e.g. widths 2..4, scales 1.5..1, width 3 gives 1.25.
-			float num2 = this.MaxScale - (this.MaxScale - this.MinScale) * ((num - this.MinWidth) / (this.MaxWidth - this.MinWidth));
-			base.transform.localScale = new Vector3(num2, num2, 1f);
+			float scale = this.MaxScale - (this.MaxScale - this.MinScale) * ((widthInches - this.MinWidth) / (this.MaxWidth - this.MinWidth));
+			base.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 	}
 
