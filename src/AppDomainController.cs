@@ -39,11 +39,11 @@ public class AppDomainController:GlobalSingletonBehaviourStd<AppDomainController
 		// would break enumeration of the live key collection.
 		foreach(var appKey in new List<string>(_appLinkLocal.Keys))
 		{
-			var i=_appLinkLocal[appKey];
+			var wasInstalled=_appLinkLocal[appKey];
 			CheckAppLink(appKey);
 			// Broadcasts only when the installed state flipped and someone listens; broadcasting
 			// with no listener registered is avoided by the eventTable check.
-			if(i!=_appLinkLocal[appKey] && Messenger.eventTable.ContainsKey("mg_adChangeStateAppLink"))
+			if(wasInstalled!=_appLinkLocal[appKey] && Messenger.eventTable.ContainsKey("mg_adChangeStateAppLink"))
 			{
 				Messenger.Broadcast("mg_adChangeStateAppLink",appKey,_appLinkLocal[appKey]); 
 			}

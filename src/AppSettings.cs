@@ -762,10 +762,7 @@ public class AppSettings : FullInspector.BaseScriptableObject<FullInspector.Full
     /// <returns>Uri</returns>
     public string GetAppsDevUri()
     {
-      var result = string.Empty;
-      result = "https://play.google.com/store/apps/dev?id=YOUR_DEVELOPER_ID";
-
-      return result;
+      return "https://play.google.com/store/apps/dev?id=YOUR_DEVELOPER_ID";
     }
 
 #if UNITY_INSPECTOR || UNITY_EDITOR
@@ -870,9 +867,6 @@ public class AppSettings : FullInspector.BaseScriptableObject<FullInspector.Full
           _bundleVersions = new Dictionary<MageAppType, string>();
         }
         _bundleVersions.SafeSet(_activeAppType, value);
-
-        var currentBundleVersion = value;
-        var bundleV = GetVersion(currentBundleVersion);
       }
     }
 
@@ -1144,8 +1138,7 @@ public class AppSettings : FullInspector.BaseScriptableObject<FullInspector.Full
             {MageAppType.Single,false}
         };
         }
-        bool v = value;
-        _usePatchOBB.SafeSet(_activeAppType, v);
+        _usePatchOBB.SafeSet(_activeAppType, value);
       }
     }
   }

@@ -7,30 +7,30 @@ public class PlayAnimation : MonoBehaviour
 {
 	public void Play_Animation(AnimationClip clip)
 	{
-		Animation component = base.gameObject.GetComponent<Animation>();
-		if (component != null)
+		Animation anim = base.gameObject.GetComponent<Animation>();
+		if (anim != null)
 		{
 			// Replaces the default clip, so later parameterless plays use it.
-			component.clip = clip;
-			component.Play();
+			anim.clip = clip;
+			anim.Play();
 		}
 	}
 
 	public void Play_Animation(string clip)
 	{
-		Animation component = base.gameObject.GetComponent<Animation>();
-		if (component != null)
+		Animation anim = base.gameObject.GetComponent<Animation>();
+		if (anim != null)
 		{
-			component.Play(clip);
+			anim.Play(clip);
 		}
 	}
 
 	public void Play_Animation()
 	{
-		Animation component = base.gameObject.GetComponent<Animation>();
-		if (component != null)
+		Animation anim = base.gameObject.GetComponent<Animation>();
+		if (anim != null)
 		{
-			component.Play();
+			anim.Play();
 		}
 	}
 }

@@ -178,8 +178,7 @@ public class SendFsmEvent : MonoBehaviour
 	/// </summary>
 	private void sendevent()
 	{
-		PlayMakerFSM component = this.GO.GetComponent<PlayMakerFSM>();
-		component.SendEvent(this.EventName);
+		this.GO.GetComponent<PlayMakerFSM>().SendEvent(this.EventName);
 	}
 
 	public GameObject GO;

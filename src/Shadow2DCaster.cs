@@ -70,8 +70,8 @@ public partial class Shadow2DCaster : MonoBehaviour {
 		save_pos = transform.localPosition;
 		save_scale = transform.localScale;
 
-		Vector3 save_pos_2 = transform.position;
-		Vector3 save_scale_2 = save_scale;
+		Vector3 calc_pos = transform.position;
+		Vector3 calc_scale = save_scale;
 
 		// Fading halves per 1/ShadowFading units of distance; at ShadowFading 1, distance 1 and
 		// alpha 1, alpha_inv is 0.5.
@@ -97,28 +97,28 @@ public partial class Shadow2DCaster : MonoBehaviour {
 		
 		if(shadow_manager.LightObject != null) {
 			if(alpha_inv >= 0) {
-				save_pos_2.x = light_pos.x + (save_pos_2.x - light_pos.x) * scale_time;
-				save_pos_2.y = light_pos.y + (save_pos_2.y - light_pos.y) * scale_time;
+				calc_pos.x = light_pos.x + (calc_pos.x - light_pos.x) * scale_time;
+				calc_pos.y = light_pos.y + (calc_pos.y - light_pos.y) * scale_time;
 			}
 		} else {
 			// Without a light the shadow is offset by a fixed direction times distance, e.g.
 			// shifting (1,1) at distance 2 moves it by (2,2).
-			save_pos_2.x += shadow_manager.ShadowShifting.x * DistanceToPlane;
-			save_pos_2.y += shadow_manager.ShadowShifting.y * DistanceToPlane;
+			calc_pos.x += shadow_manager.ShadowShifting.x * DistanceToPlane;
+			calc_pos.y += shadow_manager.ShadowShifting.y * DistanceToPlane;
 		}
 
 		// Depth inside the plane's slice encodes fading: a negative alpha_inv puts the shadow
 		// behind the plane.
-		save_pos_2.z = z0 + shadow_manager.ShadowSpaceDepth * alpha_inv;
-		shadow_pos = save_pos_2;
+		calc_pos.z = z0 + shadow_manager.ShadowSpaceDepth * alpha_inv;
+		shadow_pos = calc_pos;
 
 		if(shadow_manager.LightObject != null && alpha_inv >= 0) {
-			save_scale_2.x = save_scale_2.x * scale_time;
-			save_scale_2.y = save_scale_2.y * scale_time;
+			calc_scale.x = calc_scale.x * scale_time;
+			calc_scale.y = calc_scale.y * scale_time;
 		}
 		// Zero z scale flattens the shadow onto the plane.
-		save_scale_2.z = 0;
-		shadow_scale = save_scale_2;
+		calc_scale.z = 0;
+		shadow_scale = calc_scale;
 
 		shadow_calculated = true;
 	}

@@ -327,7 +327,7 @@ namespace UnityEngine
         /// </summary>
         static GameObject Raycast(Vector3 screen_pos)
         {
-            GameObject prev_obj = null;
+            GameObject hit_obj = null;
             Camera camera = FindCamera(screen_pos);
             if (camera)
             {
@@ -335,15 +335,15 @@ namespace UnityEngine
                 RaycastHit hit3d = new RaycastHit();
                 if (Physics.Raycast(ray, out hit3d))
                 {
-                    prev_obj = hit3d.transform.gameObject;
+                    hit_obj = hit3d.transform.gameObject;
                 }
 
                 RaycastHit2D hit2d = Physics2D.GetRayIntersection(ray);
                 if (hit2d.transform)
                 {
-                    if (prev_obj == null)
+                    if (hit_obj == null)
                     {
-                        prev_obj = hit2d.transform.gameObject;
+                        hit_obj = hit2d.transform.gameObject;
                     }
                     else
                     {
@@ -352,17 +352,17 @@ namespace UnityEngine
                             case RaycastPreference.Closest:
                                 if (hit2d.distance < hit3d.distance)
                                 {
-                                    prev_obj = hit2d.transform.gameObject;
+                                    hit_obj = hit2d.transform.gameObject;
                                 }
                                 break;
                             case RaycastPreference.Collider2D:
-                                prev_obj = hit2d.transform.gameObject;
+                                hit_obj = hit2d.transform.gameObject;
                                 break;
                         }
                     }
                 }
             }
-            return prev_obj;
+            return hit_obj;
         }
 
         /// <summary>

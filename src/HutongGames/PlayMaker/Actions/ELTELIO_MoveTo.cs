@@ -172,7 +172,7 @@ namespace HutongGames.PlayMaker.Actions
 			
 			// Each entry adds another ELTELIO_MoveToScript; this action removes it only when
 			// stopOnExit is set.
-			component = (ELTELIO_MoveToScript)( _go.AddComponent<ELTELIO_MoveToScript>() );
+			component = _go.AddComponent<ELTELIO_MoveToScript>();
 			component.init( from, to, time_to, delay, ignore_Z, this );   
 
 			Fsm.Event( StartEvent );
