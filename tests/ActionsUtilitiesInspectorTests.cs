@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs 19-21: PlayMaker actions, small utilities, inspector pieces.
+    // PlayMaker actions, small utilities, inspector pieces.
     public class ActionsUtilitiesInspectorTests : EngineTest
     {
         // An action as the PlayMaker editor adds it (Reset), then set up by the host.

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs 11-14: app links, push messages, cross-promotion blockers, back key.
+    // App links, push messages, cross-promotion blockers, back key.
     public class AppLinksPushViewsTests : EngineTest
     {
         const string ChangeEvt = "mg_adChangeStateAppLink";

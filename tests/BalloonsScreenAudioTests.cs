@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs 8 (balloons), 9 (tilt), 16 (screen fitting) and 18 (audio).
+    // Balloons, tilt, screen fitting and audio.
     public class BalloonsScreenAudioTests : EngineTest
     {
         // A balloon group as in the scene: inactive Balon children with their clips and colliders.

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs 5-7: page carousel (Controll), letter nav bar (NavBar), stories drag (ELTELIO_StoriesDrag).
+    // Page carousel (Controll), letter nav bar (NavBar), stories drag (ELTELIO_StoriesDrag).
     // Camera size 384 on 1024x768: one world unit a pixel, screen x 512 is world x 0.
     public class CarouselNavBarTests : EngineTest
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs 1 (settings), 2 (InputMT), 10 (ButtonAnim), 15 (event hooks).
+    // Settings, InputMT, ButtonAnim, event hooks.
     public class InputAndButtonsTests : EngineTest
     {
         const BindingFlags Priv = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;

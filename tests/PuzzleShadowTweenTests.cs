@@ -8,7 +8,7 @@ using V = UnityEngine.Vector3;
 
 namespace Game.Tests
 {
-    // Jobs 3 (letter puzzle), 4 (2D shadows) and 17 (tweens).
+    // Letter puzzle, 2D shadows and tweens.
     public class PuzzleShadowTweenTests : EngineTest
     {
         AudioSource audio;
